@@ -10,7 +10,6 @@ using Sollavo.IntelliForms.Infrastructure;
 using Sollavo.IntelliForms.Infrastructure.Interfaces;
 using Sollavo.IntelliForms.Infrastructure.Interfaces.Processors;
 using Sollavo.IntelliForms.Infrastructure.Storage;
-using Sollavo.IntelliForms.Infrastructure.Userguide;
 using Sollavo.IntelliForms.Infrastructure.Settings;
 using Sollavo.Metadata;
 using Sollavo.UI.Wpf;

@@ -6,15 +6,12 @@ using System.Linq;
 using Sollavo.Core.Data.Accessor;
 using Sollavo.Core.Diagnostics;
 using Sollavo.IntelliForms.Forms;
-using Sollavo.IntelliForms.Forms.Storage;
 using Sollavo.IntelliForms.Infrastructure;
 using Sollavo.IntelliForms.Infrastructure.Interfaces;
 using Sollavo.IntelliForms.Profiles;
 using Sollavo.IntelliForms.Profiles.Interfaces;
 using Sollavo.IntelliForms.Shell.UI;
 using Sollavo.IntelliForms.Update;
-using Sollavo.Runtime.Notifications;
-using Sollavo.Runtime.Notifications.Struct;
 using Sollavo.Runtime.Structure.Forms.Client;
 using Sollavo.Runtime.Structure.Forms.Common;
 using Sollavo.Runtime.Structure.Forms.Masters;
@@ -26,7 +23,6 @@ using Unity;
 using Unity.Extension;
 using Unity.Lifetime;
 using Unity.Injection;
-using Sollavo.IntelliForms.Infrastructure.Events;
 
 namespace Sollavo.IntelliForms.Shell
 {

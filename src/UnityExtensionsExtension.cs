@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.ComponentModel.Composition;
 using Sollavo.IntelliForms.Infrastructure;
+using Unity;
 
 namespace Sollavo.IntelliForms.Shell
 {

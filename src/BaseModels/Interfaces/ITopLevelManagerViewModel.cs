@@ -1,0 +1,9 @@
+namespace Sollavo.IntelliForms.BaseModels.Interfaces
+{
+    public interface ITopLevelManagerViewModel
+    {
+        string Title { get; }
+
+        string HelpKeyword { get; }
+    }
+}

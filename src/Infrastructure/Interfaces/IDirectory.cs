@@ -1,0 +1,7 @@
+namespace Sollavo.IntelliForms.Infrastructure.Interfaces
+{
+    public interface IDirectory
+    {
+        bool Exists(string path);
+    }
+}

@@ -1,0 +1,10 @@
+using System.Collections.Generic;
+using Sollavo.IntelliForms.BaseModels.Interfaces;
+
+namespace Sollavo.IntelliForms.Infrastructure.Interfaces
+{
+    public interface ITopLevelRegionManager
+    {
+        IEnumerable<ITopLevelManager> Managers { get; }
+    }
+}
