@@ -1,7 +1,12 @@
 using System;
 using System.ComponentModel.Composition;
+using Icon = System.Drawing.Icon;
+using SystemIcons = System.Drawing.SystemIcons;
 using System.Windows;
 using System.Windows.Controls;
+using System.Windows.Interop;
+using System.Windows.Media;
+using System.Windows.Media.Imaging;
 using Sollavo.Runtime.Windows;
 using Sollavo.UI.Wpf;
 using Sollavo.UI.Wpf.UI;
@@ -39,7 +44,15 @@ namespace Sollavo.IntelliForms.BaseModels.UI
                     Margin = new Thickness(12),
                     Children =
                     {
-                        new TextBlock { Text = message, TextWrapping = TextWrapping.Wrap, MaxWidth = 480, Margin = new Thickness(0, 0, 0, 12) },
+                        new DockPanel
+                        {
+                            Margin = new Thickness(0, 0, 0, 12),
+                            Children =
+                            {
+                                new Image { Source = ToImageSource(icon), Width = 32, Height = 32, Margin = new Thickness(0, 0, 12, 0), VerticalAlignment = VerticalAlignment.Top },
+                                new TextBlock { Text = message, TextWrapping = TextWrapping.Wrap, MaxWidth = 480 }
+                            }
+                        },
                         buttonPanel
                     }
                 }
@@ -61,6 +74,21 @@ namespace Sollavo.IntelliForms.BaseModels.UI
 
             dialog.ShowDialog();
             return clicked;
+        }
+
+        private static ImageSource ToImageSource(SollavoDialogIcons icon)
+        {
+            Icon systemIcon;
+            switch (icon)
+            {
+                case SollavoDialogIcons.Information: systemIcon = SystemIcons.Information; break;
+                case SollavoDialogIcons.Question: systemIcon = SystemIcons.Question; break;
+                case SollavoDialogIcons.Warning: systemIcon = SystemIcons.Warning; break;
+                case SollavoDialogIcons.Error: systemIcon = SystemIcons.Error; break;
+                default: return null;
+            }
+
+            return Imaging.CreateBitmapSourceFromHIcon(systemIcon.Handle, Int32Rect.Empty, BitmapSizeOptions.FromEmptyOptions());
         }
     }
 }

@@ -22,8 +22,9 @@ namespace Sollavo.IntelliForms.Infrastructure.Storage
                 { PathClassifications.Downloads, Path.Combine(data, "Downloads") },
                 { PathClassifications.Shared | PathClassifications.Firm, shared }
             };
-            foreach (var root in roots.Values)
-                StorageUtils.CreateReadWriteDirectory(root);
+            Directory.CreateDirectory(roots[PathClassifications.Downloads]);
+            // Every user of the machine reads the shared folder and an administrator's file in it.
+            StorageUtils.CreateReadWriteDirectory(shared);
 
             return new PathProvider(roots);
         }
