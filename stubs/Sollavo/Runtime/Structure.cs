@@ -140,7 +140,6 @@ namespace Sollavo.Runtime.Structure.Manifests
 
     public interface IManifestChangeMonitorFactory
     {
-        ManifestChangeMonitor GetChangeMonitor(int year);
     }
 
     public class ManifestChangeMonitorFactory : IManifestChangeMonitorFactory
