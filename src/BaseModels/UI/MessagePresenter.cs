@@ -1,6 +1,5 @@
 using System;
 using System.ComponentModel.Composition;
-using Icon = System.Drawing.Icon;
 using SystemIcons = System.Drawing.SystemIcons;
 using System.Windows;
 using System.Windows.Controls;
@@ -78,16 +77,7 @@ namespace Sollavo.IntelliForms.BaseModels.UI
 
         private static ImageSource ToImageSource(SollavoDialogIcons icon)
         {
-            Icon systemIcon;
-            switch (icon)
-            {
-                case SollavoDialogIcons.Information: systemIcon = SystemIcons.Information; break;
-                case SollavoDialogIcons.Question: systemIcon = SystemIcons.Question; break;
-                case SollavoDialogIcons.Warning: systemIcon = SystemIcons.Warning; break;
-                case SollavoDialogIcons.Error: systemIcon = SystemIcons.Error; break;
-                default: return null;
-            }
-
+            var systemIcon = icon == SollavoDialogIcons.Information ? SystemIcons.Information : SystemIcons.Warning;
             return Imaging.CreateBitmapSourceFromHIcon(systemIcon.Handle, Int32Rect.Empty, BitmapSizeOptions.FromEmptyOptions());
         }
     }

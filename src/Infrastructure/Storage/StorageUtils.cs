@@ -11,7 +11,7 @@ namespace Sollavo.IntelliForms.Infrastructure.Storage
         /// Creates the folder and, on Windows, lets every user of the machine read and write it
         /// and what it holds.
         /// </summary>
-        public static DirectoryInfo CreateReadWriteDirectory(string path)
+        public static void CreateReadWriteDirectory(string path)
         {
             var directory = Directory.CreateDirectory(path);
             if (Environment.OSVersion.Platform == PlatformID.Win32NT)
@@ -25,8 +25,6 @@ namespace Sollavo.IntelliForms.Infrastructure.Storage
                     AccessControlType.Allow));
                 directory.SetAccessControl(security);
             }
-
-            return directory;
         }
     }
 }

@@ -6,11 +6,8 @@ namespace Sollavo.UI.Wpf
 {
     public enum SollavoDialogIcons
     {
-        None,
         Information,
-        Question,
-        Warning,
-        Error
+        Warning
     }
 
     public static class SimpleMessage
@@ -22,16 +19,9 @@ namespace Sollavo.UI.Wpf
                 : MessageBox.Show(owner, message, title, buttons, ToImage(icon));
         }
 
-        public static MessageBoxImage ToImage(SollavoDialogIcons icon)
+        private static MessageBoxImage ToImage(SollavoDialogIcons icon)
         {
-            switch (icon)
-            {
-                case SollavoDialogIcons.Information: return MessageBoxImage.Information;
-                case SollavoDialogIcons.Question: return MessageBoxImage.Question;
-                case SollavoDialogIcons.Warning: return MessageBoxImage.Warning;
-                case SollavoDialogIcons.Error: return MessageBoxImage.Error;
-                default: return MessageBoxImage.None;
-            }
+            return icon == SollavoDialogIcons.Information ? MessageBoxImage.Information : MessageBoxImage.Warning;
         }
     }
 }
@@ -40,20 +30,14 @@ namespace Sollavo.UI.Wpf.UI
 {
     public static class SimpleMessageBox
     {
+        // Named as the WPF MessageBox values they stand for.
         public enum SimpleMessageBoxButtons
         {
-            OK,
-            OKCancel,
-            YesNo,
-            YesNoCancel
+            OK
         }
 
         public enum SimpleMessageBoxIcon
         {
-            None,
-            Information,
-            Question,
-            Warning,
             Stop
         }
     }
