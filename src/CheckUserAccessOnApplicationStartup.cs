@@ -107,9 +107,9 @@ namespace Sollavo.IntelliForms.Shell
                 "2. Select an alternate location.", "Open MELRILIX® IntelliForms®", SollavoDialogIcons.Warning, selectAnotherLocation,
                 closeApp);
 
-            // A null result from the message box stops startup instead of opening the folder
+            // A null result or the Close button stops startup instead of opening the folder
             // dialog.
-            if (clickedButton == null)
+            if (clickedButton == null || clickedButton == closeApp)
                 throw new OperationCanceledException("The Data path under Preferences > Forms is not available.");
 
             string path = _folderBrowseDialogPresenter.ShowDialog("");

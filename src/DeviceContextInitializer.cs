@@ -57,7 +57,7 @@ namespace Sollavo.IntelliForms.Shell
         public static bool IsInternalDomain(string userDomainName)
         {
             var internalDomains = new List<string>() { "QA", "UTSAD", "ICTCCHLAB", "WK", "NA" };
-            return internalDomains.Any(domain => domain.ContainsIgnoreCase(userDomainName));
+            return internalDomains.Any(domain => domain.EqualsIgnoreCase(userDomainName));
         }
     }
 }

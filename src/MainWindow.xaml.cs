@@ -159,11 +159,13 @@ namespace Sollavo.IntelliForms.Shell
             {
               e.Handled = true;
               // Wraps around. With 3 managers, Ctrl+Tab from index 2 selects 0, and Ctrl+Shift+Tab
-              // from 0 selects 2.
+              // from 0, or with no manager selected, selects 2. With no managers nothing changes.
               int currentPosition = _vm.Managers.IndexOf(_vm.SelectedManager);
               int managersCount = _vm.Managers.Count;
+              if (managersCount == 0)
+                break;
               _vm.SelectedManager = Keyboard.Modifiers.HasFlag(ModifierKeys.Shift) ?
-                _vm.Managers[currentPosition == 0 ? managersCount - 1 : currentPosition - 1] :
+                _vm.Managers[currentPosition <= 0 ? managersCount - 1 : currentPosition - 1] :
                 _vm.Managers[currentPosition == managersCount - 1 ? 0 : currentPosition + 1];
             }
           }

@@ -90,7 +90,7 @@ namespace Sollavo.IntelliForms.Shell
       Container.RegisterInstance<IMultiYearFormsetFactory>(formsetFactory);
       Container.RegisterInstance<IFormsetPreCalculateInterceptor>(formsetFactory);
       // A container-controlled lifetime gives one shared event aggregator.
-      Container.RegisterType<IEventAggregator>(new ContainerControlledLifetimeManager());
+      Container.RegisterType<IEventAggregator, EventAggregator>(new ContainerControlledLifetimeManager());
       Container.RegisterInstance<IProfileFormResolver>(new ProfileFormResolver());
     }
 
@@ -113,16 +113,17 @@ namespace Sollavo.IntelliForms.Shell
       );
       try
       {
-        // The old local folder is removed only when the per-user folder doesn't exist yet.
+        // The old local folder is moved only when the per-user folder doesn't exist yet.
         if (!Directory.Exists(newMastersPath) && Directory.Exists(oldMastersPath))
         {
-          Directory.Delete(oldMastersPath, true);
+          Directory.CreateDirectory(Path.GetDirectoryName(newMastersPath));
+          Directory.Move(oldMastersPath, newMastersPath);
         }
       }
       catch (Exception exception)
       {
         // Failure only logs, and startup continues.
-        Logger.WarnException("Failed to delete masters from user local location.", exception);
+        Logger.WarnException("Failed to move masters from user local location.", exception);
       }
     }
 

@@ -23,11 +23,6 @@ namespace Sollavo
             return string.Equals(value, other, StringComparison.OrdinalIgnoreCase);
         }
 
-        public static bool ContainsIgnoreCase(this string value, string part)
-        {
-            return value.IndexOf(part, StringComparison.OrdinalIgnoreCase) >= 0;
-        }
-
         public static string FormatWith(this string format, params object[] args)
         {
             return string.Format(CultureInfo.CurrentCulture, format, args);

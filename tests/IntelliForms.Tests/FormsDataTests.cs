@@ -12,6 +12,7 @@ using Sollavo.Runtime.Structure.Forms.Client;
 using Sollavo.Runtime.Structure.Forms.Masters;
 using Sollavo.Runtime.Structure.Forms.Masters.Storage;
 using Sollavo.Runtime.Structure.Manifests;
+using Prism.Events;
 using Unity;
 using Xunit;
 
@@ -41,11 +42,12 @@ namespace Sollavo.IntelliForms.Tests
                 Assert.Same(container.Resolve<IMultiYearFormsetFactory>(), container.Resolve<IFormsetPreCalculateInterceptor>());
                 Assert.IsType<IfFormsetFactory>(container.Resolve<IMultiYearFormsetFactory>());
                 Assert.IsType<ProfileFormResolver>(container.Resolve<IProfileFormResolver>());
+                Assert.Same(container.Resolve<IEventAggregator>(), container.Resolve<IEventAggregator>());
             }
         }
 
         [Fact]
-        public void OldLocalMastersAreRemovedOnlyWhileThePerUserFolderIsMissing()
+        public void OldLocalMastersAreMovedOnlyWhileThePerUserFolderIsMissing()
         {
             using (var folder = new TempFolder())
             {
@@ -57,6 +59,7 @@ namespace Sollavo.IntelliForms.Tests
                 try
                 {
                     Directory.CreateDirectory(oldMasters);
+                    File.WriteAllText(Path.Combine(oldMasters, "IF.mft"), "manifest");
                     Directory.CreateDirectory(perUser);
 
                     MefUnityExtension.MoveMastersToProgramData();
@@ -67,6 +70,7 @@ namespace Sollavo.IntelliForms.Tests
                     MefUnityExtension.MoveMastersToProgramData();
 
                     Assert.False(Directory.Exists(oldMasters));
+                    Assert.Equal("manifest", File.ReadAllText(Path.Combine(perUser, "IF.mft")));
                 }
                 finally
                 {

@@ -28,7 +28,7 @@ namespace Sollavo.IntelliForms.Shell.Plugins.DataPath
             if (selector == null)
                 return;
 
-            var isCdRom = _pathAccessVerifier.Value.IsCdRom(selector.Text);
+            var isCdRom = _pathAccessVerifier.Value.IsCdRom(selector.SelectedItem as string);
             // Index 0 and CD-ROM paths are never left selected; the selection moves to index 1.
             // Setting SelectedIndex raises SelectionChanged again.
             if (selector.SelectedIndex == 0 || isCdRom)
