@@ -22,8 +22,8 @@ namespace Sollavo.IntelliForms.Shell
 
       var eventMetricService = EventMetricService.Default;
 
-      var bootstraper = new Bootstrapper();
-      bootstraper.Run();
+      var bootstrapper = new Bootstrapper();
+      bootstrapper.Run();
       // A class handler on UIElement sees access-key presses from every element in the app.
       EventManager.RegisterClassHandler(
         typeof(UIElement),

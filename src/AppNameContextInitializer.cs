@@ -19,11 +19,11 @@ namespace Sollavo.IntelliForms.Shell
             _componentVersion = Assembly.GetEntryAssembly().GetName().Version.ToString();
         }
 
-        public void Initialize(ITelemetry telemetery)
+        public void Initialize(ITelemetry telemetry)
         {
-            telemetery.Context.Component.Version = _componentVersion;
+            telemetry.Context.Component.Version = _componentVersion;
             // Add throws if "AppName" is already set on the record.
-            telemetery.Context.Properties.Add("AppName", _appName);
+            telemetry.Context.Properties.Add("AppName", _appName);
         }
     }
 }

@@ -15,11 +15,11 @@ namespace Sollavo.IntelliForms.Shell
             _clientId = clientId;
         }
 
-        public void Initialize(ITelemetry telemetery)
+        public void Initialize(ITelemetry telemetry)
         {
             // The indexer overwrites any earlier ClientId. When several of these initializers run,
             // the last one's value stays.
-            telemetery.Context.Properties["ClientId"] = _clientId;
+            telemetry.Context.Properties["ClientId"] = _clientId;
         }
     }
 }

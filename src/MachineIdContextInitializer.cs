@@ -17,9 +17,9 @@ namespace Sollavo.IntelliForms.Shell
         /// </summary>
         private readonly Lazy<string> _machineId = new Lazy<string>(GetMachineGuid, LazyThreadSafetyMode.ExecutionAndPublication);
 
-        public void Initialize(ITelemetry telemetery)
+        public void Initialize(ITelemetry telemetry)
         {
-            telemetery.Context.Properties.Add("MachineId", _machineId.Value);
+            telemetry.Context.Properties.Add("MachineId", _machineId.Value);
         }
 
         private static string GetMachineGuid()

@@ -18,9 +18,9 @@ namespace Sollavo.IntelliForms.Shell
             _sessionId = Guid.NewGuid().ToString("D");
         }
 
-        public void Initialize(ITelemetry telemetery)
+        public void Initialize(ITelemetry telemetry)
         {
-            telemetery.Context.Session.Id = _sessionId;
+            telemetry.Context.Session.Id = _sessionId;
         }
     }
 }

@@ -38,7 +38,7 @@ namespace Sollavo.IntelliForms.Shell.UI
         {            
         }
 
-        public void ValueChanged(object value, Action<object> updatevalue)
+        public void ValueChanged(object value, Action<object> updateValue)
         {
             // Set while a button pushes its value. A ValueChanged call during that push leaves the
             // current buttons in place instead of rebuilding them.
@@ -59,7 +59,7 @@ namespace Sollavo.IntelliForms.Shell.UI
                 {
                     Content = s,
                     IsChecked = value.Equals(s),
-                    Tag = updatevalue,  // hijack the tag to carry the update action
+                    Tag = updateValue,  // hijack the tag to carry the update action
                 };
 
                 // Subscribed only after IsChecked is set, so the initially checked button does not
