@@ -52,7 +52,7 @@ namespace Sollavo.IntelliForms.Shell
         }
 
         /// <summary>
-        /// Returns true if destination is an internal domain.
+        /// Returns true if the user's domain is one of the internal domains.
         /// </summary>
         public static bool IsInternalDomain(string userDomainName)
         {
